@@ -1,0 +1,8 @@
+using UnityEngine;
+using GooglePlayGames.OurUtils;
+
+public class EventListenerInit : MonoBehaviour {
+
+    public static void InitEventListener() {
+    }
+}
