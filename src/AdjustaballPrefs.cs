@@ -26,6 +26,9 @@ public class AdjustaballPrefs {
 	//current mode
 	public const string KEY_MODE = "mode";
 
+	//time the game was last played, for the local reminders
+	public const string KEY_TIME_SINCE_PLAYED = "timeSincePlayed";
+
 	//Ctor
 	public AdjustaballPrefs()
 	{
@@ -107,6 +110,15 @@ public class AdjustaballPrefs {
 	public static void setMode(int mode)
 	{
 		PlayerPrefs.SetInt (KEY_MODE, mode);
+	}
+
+	public static string getTimeSincePlayed(){
+		return PlayerPrefs.GetString (KEY_TIME_SINCE_PLAYED);
+	}
+
+	public static void setTimeSincePlayed(string timeSincePlayed)
+	{
+		PlayerPrefs.SetString (KEY_TIME_SINCE_PLAYED, timeSincePlayed);
 	}
 	#endregion
 }

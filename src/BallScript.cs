@@ -524,13 +524,13 @@ public class BallScript : EventerHandler {
         string newText = curLevel.ToString();
         switch (AdjustaballPrefs.getMode())
         {
-            case Modes.DoubleMode:
+            case Modes.MODE_EXPERT:
                 newText = (curLevel / 2).ToString();
                 break;
-            case Modes.QuadMode:
+            case Modes.MODE_IMPOSSIBLE:
                 newText = (curLevel / 4).ToString();
                 break;
-            case Modes.DicaMode:
+            case Modes.MODE_GOD:
                 newText = (curLevel / 10).ToString();
                 break;
         }

@@ -23,8 +23,8 @@ public class GameServiceManager : MonoBehaviour {
                     SecurePlayerPrefs.SetInt("DidLoginToPlay", 1, "YOUR_PREFS_KEY");
 
                     // Post the high score to leaderboard if not posted when app last quit ed.
-                    if (SecurePlayerPrefs.GetInt("HighScore", 0, "YOUR_PREFS_KEY") > 0 && SecurePlayerPrefs.GetInt("FailedToPostHighScore", 1, "YOUR_PREFS_KEY") == 1) {              
-                        Social.ReportScore(SecurePlayerPrefs.GetInt("HighScore", 0, "YOUR_PREFS_KEY"), googlePlayGamesLeaderBoardID, (bool success2) => {
+                    if (AdjustaballPrefs.getHighScore() > 0 && SecurePlayerPrefs.GetInt("FailedToPostHighScore", 1, "YOUR_PREFS_KEY") == 1) {              
+                        Social.ReportScore(AdjustaballPrefs.getHighScore(), googlePlayGamesLeaderBoardID, (bool success2) => {
                             if (!success2) {
                                 SecurePlayerPrefs.SetInt("FailedToPostHighScore", 1, "YOUR_PREFS_KEY");
                             } else {

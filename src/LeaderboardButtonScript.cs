@@ -28,8 +28,8 @@ public class LeaderboardButtonScript : MonoBehaviour {
                     if (success) {
                         SecurePlayerPrefs.SetInt("OutFromAppForActions", 1, "YOUR_PREFS_KEY");
                         SecurePlayerPrefs.SetInt("DidLoginToPlay", 1, "YOUR_PREFS_KEY");
-                        if (SecurePlayerPrefs.GetInt("HighScore", 0, "YOUR_PREFS_KEY") > 0) {
-                            Social.ReportScore(SecurePlayerPrefs.GetInt("HighScore", 0, "YOUR_PREFS_KEY"), googlePlayGamesLeaderBoardID, (bool success2) => {
+                        if (AdjustaballPrefs.getHighScore() > 0) {
+                            Social.ReportScore(AdjustaballPrefs.getHighScore(), googlePlayGamesLeaderBoardID, (bool success2) => {
                                 PlayGamesPlatform.Instance.ShowLeaderboardUI(googlePlayGamesLeaderBoardID);
                             });
                         } else {

@@ -24,8 +24,8 @@ public class RestoreButtonScript : MonoBehaviour {
             // Set flag for onDestroy
             SecurePlayerPrefs.SetInt("OutFromAppForActions", 1, "YOUR_PREFS_KEY");
 
-            // Buy remove ads product
-            GameObject.FindGameObjectWithTag("OpenIABManager").GetComponent<OpenIABManager>().PurchaseRemoveAdds();
+            // Restore the remove ads product
+            GameObject.FindGameObjectWithTag("OpenIABManager").GetComponent<OpenIABManager>().restorePurchases();
             if (ButtonClickedEvent != null) {
                 ButtonClickedEvent();
             }

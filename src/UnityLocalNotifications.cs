@@ -27,8 +27,8 @@ public class UnityLocalNotifications {
 	}
 	public void Schedule(string strPathOfIcon = "", string strSound = "", string strTitle = "") {
 		
-		string timeSincePlayed = Prefs.getTimeSincePlayed();
-		Prefs.setTimeSincePlayed(DateTime.Now.ToString());
+		string timeSincePlayed = AdjustaballPrefs.getTimeSincePlayed();
+		AdjustaballPrefs.setTimeSincePlayed(DateTime.Now.ToString());
 		DateTime lastDate;
 		if (!DateTime.TryParse (timeSincePlayed, out lastDate)) {
 			lastDate = DateTime.Now;

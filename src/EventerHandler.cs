@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class EventerHandler : MonoBehaviour {
+
+	public abstract void HandleEventer(Eventer eventer);
+}

@@ -1,0 +1,5 @@
+public enum EventerType {
+	SegmentEnded,
+	ExplodeBall,
+	RequestToExplode
+}
