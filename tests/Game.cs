@@ -34,7 +34,9 @@ public static class Game
             bool fresh = value is IEnumerable && !(value is string) || value != null && value.GetType().Assembly == typeof(Engine).Assembly;
             f.Key.SetValue(null, fresh ? Activator.CreateInstance(value.GetType(), true) : value);
         }
-        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "adjustaball-tests", Guid.NewGuid().ToString());
+        string root = Path.Combine(Path.GetTempPath(), "adjustaball-tests");
+        if (Directory.Exists(root)) Directory.Delete(root, true);
+        Application.persistentDataPath = Path.Combine(root, Guid.NewGuid().ToString());
         Engine.reachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
         if (beforeLaunch != null) beforeLaunch();
         Scenes.Register();
