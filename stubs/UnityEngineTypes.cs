@@ -255,7 +255,7 @@ namespace UnityEngine
     {
         public Vector2 placeholderSize = new Vector2(100, 100);
         public bool enabled = true;
-        public Material material = new Material();
+        [NonSerialized] public Material material = new Material();
 
         public Bounds bounds
         {
