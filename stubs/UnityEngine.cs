@@ -86,7 +86,7 @@ namespace UnityEngine
             if (activeField == value) return;
             List<MonoBehaviour> before = Behaviours(true).Where(b => b.isActiveAndEnabled).ToList();
             activeField = value;
-            if (prefab) return;
+            if (prefab || Engine.mode != Engine.BuildMode.Runtime) return;
             foreach (MonoBehaviour b in before) if (!b.isActiveAndEnabled) Engine.Call(b, "OnDisable");
             foreach (MonoBehaviour b in Behaviours(true)) if (b.isActiveAndEnabled && !before.Contains(b)) Engine.Activate(b);
         }
@@ -177,7 +177,7 @@ namespace UnityEngine
                 bool was = isActiveAndEnabled;
                 enabledField = value;
                 MonoBehaviour b = this as MonoBehaviour;
-                if (b == null || gameObject.prefab) return;
+                if (b == null || gameObject.prefab || Engine.mode != Engine.BuildMode.Runtime) return;
                 if (was && !isActiveAndEnabled) Engine.Call(b, "OnDisable");
                 if (!was && isActiveAndEnabled) Engine.Activate(b);
             }
