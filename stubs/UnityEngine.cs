@@ -270,7 +270,6 @@ namespace UnityEngine
         public static string activeScene;
         public static bool held;
         public static bool quitRequested;
-        public static int frameCount;
         public static NetworkReachability? reachability;
         public static List<string> output = new List<string>();
         public static HashSet<string> installedApps = new HashSet<string>();
@@ -343,7 +342,6 @@ namespace UnityEngine
 
         private static void Frame()
         {
-            frameCount++;
             Time.unscaledDeltaTime = 1f / 60f;
             Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
             Time.time += Time.deltaTime;

@@ -128,7 +128,6 @@ namespace UnityEngine
     {
         public Vector3 center, size;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents { get { return size * 0.5f; } }
     }
 
     public static class Mathf
@@ -212,7 +211,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 960;
 
         public static Camera main
@@ -284,7 +282,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger = true;
         internal virtual Vector2 Size { get { return new Vector2(0, 0); } }
 
         internal bool Overlaps(Collider2D other)
@@ -309,18 +306,14 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
-    public class AudioClip : Object { }
-
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public bool loop;
         public bool isPlaying { get; private set; }
 
         public void Play()
         {
             isPlaying = true;
-            if (AudioListener.volume > 0) Engine.Print("[Audio] " + gameObject.name + " plays " + (clip == null ? "" : clip.name));
+            if (AudioListener.volume > 0) Engine.Print("[Audio] " + gameObject.name + " plays");
         }
 
         public void Stop() { isPlaying = false; }
