@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>The host's commands, one a line: what a player does to the device, and what it shows.</summary>
 public static class Shell
 {
-    public const string Usage = "commands: frames N | hold N | send OBJECT METHOD [ARG] | key Escape | pause | resume | show OBJECT | state | quit";
+    public const string Usage = "commands: frames N | hold N | send OBJECT METHOD [ARG] | key Escape | click OBJECT | pause | resume | show OBJECT | state | quit";
 
     /// <summary>Runs one command; false when the game is over (quit).</summary>
     public static bool Execute(string line)
@@ -14,6 +14,7 @@ public static class Shell
         string[] words = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
         int count;
         string command = words.Length > 0 ? words[0] : string.Empty;
+        string name = line.Trim().Substring(command.Length).Trim();
         if ((command == "frames" || command == "hold") && words.Length == 2 && int.TryParse(words[1], out count))
         {
             Engine.held = command == "hold";
@@ -31,8 +32,15 @@ public static class Shell
             Engine.PressKey(KeyCode.Escape);
             Engine.Step(1);
         }
+        else if (command == "click" && name != string.Empty)
+        {
+            GameObject target = GameObject.Find(name);
+            Button button = target == null ? null : target.GetComponent<Button>();
+            if (button == null) Engine.Print("no active button " + name);
+            else button.onClick.Invoke();
+        }
         else if (command == "pause" || command == "resume") Engine.Pause(command == "pause");
-        else if (command == "show" && words.Length == 2) Engine.Print(Show(words[1]));
+        else if (command == "show" && name != string.Empty) Engine.Print(Show(name));
         else if (command == "state") Engine.Print(State());
         else if (command == "quit") return false;
         else if (command != string.Empty) Engine.Print(Usage);
