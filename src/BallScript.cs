@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class BallScript : EventerHandler {
 
@@ -104,19 +105,19 @@ public class BallScript : EventerHandler {
                     ballMaxSize = int.Parse(paramVal);
                     break;
                 case "ballSize":
-                    ballSize = float.Parse(paramVal);
+                    ballSize = float.Parse(paramVal, CultureInfo.InvariantCulture);
                     break;
                 case "ballSizeChangeRate":
                     ballSizeChangeRate = int.Parse(paramVal);
                     break;
                 case "ballMinSpeed":
-                    ballMinSpeed = float.Parse(paramVal);
+                    ballMinSpeed = float.Parse(paramVal, CultureInfo.InvariantCulture);
                     break;
                 case "ballMaxSpeed":
-                    ballMaxSpeed = float.Parse(paramVal);
+                    ballMaxSpeed = float.Parse(paramVal, CultureInfo.InvariantCulture);
                     break;
                 case "ballSpeed":
-                    ballSpeed = float.Parse(paramVal);
+                    ballSpeed = float.Parse(paramVal, CultureInfo.InvariantCulture);
                     break;
             }
         }
@@ -141,17 +142,17 @@ public class BallScript : EventerHandler {
 
                 float curBallPercent = (ballSize - ballMinSize) / onePercent;
 
-                if (curBallPercent < 20)
+                if (curBallPercent < 20 && curBallPercent >= 15)
                 {
                     ballSize += ((ballSizeChangeRate / 1.5f) / 100f);
                 }
                 else
-                    if (curBallPercent < 15)
+                    if (curBallPercent < 15 && curBallPercent >= 10)
                     {
                         ballSize += ((ballSizeChangeRate / 2f) / 100f);
                     }
                 else
-                    if (curBallPercent < 10)
+                    if (curBallPercent < 10 && curBallPercent >= 5)
                     {
                         ballSize += ((ballSizeChangeRate / 2.5f) / 100f);
                     }
@@ -186,17 +187,17 @@ public class BallScript : EventerHandler {
 
                 float curBallPercent = (ballSize - ballMinSize) / onePercent;
 
-                if (curBallPercent < 20)
+                if (curBallPercent < 20 && curBallPercent >= 15)
                 {
                     ballSize -= ((ballSizeChangeRate / 1.5f) / 100f);
                 }
                 else
-                if (curBallPercent < 15)
+                if (curBallPercent < 15 && curBallPercent >= 10)
                 {
                     ballSize -= ((ballSizeChangeRate / 2f) / 100f);
                 }
                 else
-                if (curBallPercent < 10)
+                if (curBallPercent < 10 && curBallPercent >= 5)
                 {
                     ballSize -= ((ballSizeChangeRate / 2.7f) / 100f);
                 }
@@ -269,7 +270,7 @@ public class BallScript : EventerHandler {
             curBallColor.r = 0.1f;
         else
         {
-            ballCircSpriteRenderer.color = ballColorBlack;
+            curBallColor = ballColorBlack;
         }
 
         ballCircSpriteRenderer.color = curBallColor;

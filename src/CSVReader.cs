@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 using System.Collections;
 
@@ -49,13 +50,13 @@ public class CSVReader : MonoBehaviour
 					break;
 				}
 
-				if (float.TryParse(row[j], out temp))
+				if (float.TryParse(row[j], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp))
 				{
 					lineValues.Add(row[j]);
 				}
 				else
 				{
-					if (row[j].Contains("null") || row[j].Contains("NULL"))
+					if (row[j] == "null" || row[j] == "NULL")
 					{
 						lineValues.Add("null");
 					}

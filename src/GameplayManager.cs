@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -345,11 +346,11 @@ public class GameplayManager : EventerHandler {
 			string value = row ["value"].ToString ();
 			switch (name) {
 			case "yPositionBeforeFirstSegment":
-				yPositionBeforeFirstSegment = float.Parse (value);
+				yPositionBeforeFirstSegment = float.Parse (value, CultureInfo.InvariantCulture);
 				break;
 
 			case "yPositionBetweenSegments":
-				yPositionBetweenSegments = float.Parse (value);
+				yPositionBetweenSegments = float.Parse (value, CultureInfo.InvariantCulture);
 				break;
 			}
 		}

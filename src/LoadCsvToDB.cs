@@ -14,13 +14,14 @@ public class LoadCsvToDB : MonoBehaviour
 	/// <returns><c>-2</c>, could not create the new table.</returns>
 	/// <returns><c>-3</c>, could not delete old table.</returns>
 	/// <returns><c>-4</c>, could not inserted values to the new table.</returns>
+	/// <returns><c>-5</c>, the old table was deleted, but the new one could not be renamed.</returns>
 	/// <param name="csvText">the csv File result.</param>
 	/// <param name="tableName">the name of the containg table.</param>
 	/// <param name="withHeaders">if the csv includes headers</param>
 	public static int ParseAndInsert(string csvText, string tableName, bool withHeaders = true)
 	{
 		IEnumerator<List<string>> csv = CSVReader.CsvEnumerat(csvText);
-		csv.MoveNext();
+		bool hasRow = csv.MoveNext();
 
 		if (csv == null || csv.Current == null)
 		{
@@ -37,7 +38,7 @@ public class LoadCsvToDB : MonoBehaviour
 		else
 		{
 			currentTableProperties._columnHeaders = csv.Current;
-			csv.MoveNext();
+			hasRow = csv.MoveNext();
 		}
 		
 		IFormater newTableProperties = GenerateNewTable(currentTableProperties);
@@ -49,7 +50,7 @@ public class LoadCsvToDB : MonoBehaviour
 
 		do
 		{
-			if (csv.Current.Count <= 0)
+			if (!hasRow || csv.Current.Count <= 0)
 			{
 				break;
 			}
@@ -70,6 +71,7 @@ public class LoadCsvToDB : MonoBehaviour
 			if (!DAL.AlterTableName(newTableProperties, currentTableProperties._tableName))
 			{
 				Debug.LogError(string.Format("The table {0} was deleted, but was unable to rename {1}", currentTableProperties._tableName, newTableProperties._tableName));
+				return -5;
 			}
 		}
 		else

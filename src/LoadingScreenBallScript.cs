@@ -52,11 +52,11 @@ public class LoadingScreenBallScript : MonoBehaviour {
 
 	private void ReleaseManagersExist()
 	{
-		// Lengthens the explode time to 6 s and recomputes the step from the current scale.
-		// Elapsed time still counts from ballEnlargementStartTime.
+		// Lengthens the explode time to 6 s and recomputes the step from the current scale over
+		// the growth time left, as elapsed time still counts from ballEnlargementStartTime.
 		ballExplodeTime = 6F;
 		float ballScale = transform.localScale.x;
-		ballScaleRate = (ballMaxScale-ballScale)/(ballExplodeTime * ballEnlargmentRate);
+		ballScaleRate = (ballMaxScale-ballScale)/((ballEnlargementStartTime + ballExplodeTime - Mathf.Max(Time.time, ballEnlargementStartTime)) * ballEnlargmentRate);
 	}
 	
 	// Update is called once per frame

@@ -151,7 +151,7 @@ public class ObstacleBehaviour : MonoBehaviour {
         laserLastChangeTime = Time.realtimeSinceStartup;
 
         Vector3 pos = transform.position;
-        pos.y = Camera.main.orthographicSize * (Camera.main.aspect * yPosition / 50f + 1);
+        pos.y += Camera.main.orthographicSize * (Camera.main.aspect * yPosition / 50f + 1);
         transform.position = pos;
     }
 
@@ -170,7 +170,7 @@ public class ObstacleBehaviour : MonoBehaviour {
         }
 
         transform.position = Vector3.zero;
-        transform.rotation = new Quaternion(0f, 0f, 0f, 0f); 
+        transform.rotation = Quaternion.identity;
 
         if (isOrbit) {
             orbitRazor1.localScale = Vector3.one;
@@ -296,6 +296,11 @@ public class ObstacleBehaviour : MonoBehaviour {
 
     private void initWall() {
         wallPart = transform.FindChild("WallPart");
+        foreach (Transform part in transform) {
+            if (part != wallPart) {
+                Destroy(part.gameObject);
+            }
+        }
 
         float wallPartHeight = wallPart.GetComponent<Renderer>().bounds.size.y;
         for (int i = 1; i < numOfSquares; i++) {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Settings for one obstacle, built from text fields. A missing or unparsable field falls back to a
@@ -73,10 +74,10 @@ public class ObstacleProperties
         name = objectName;
 
         float out_float;
-        parsed = Single.TryParse(height, out out_float);
+        parsed = Single.TryParse(height, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out out_float);
         this.yPosition = parsed ? out_float : 0;
 
-        parsed = Single.TryParse(width, out out_float);
+        parsed = Single.TryParse(width, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out out_float);
         this.size = parsed ? out_float : 0;
 
         // The match ignores case, so "Left" and "LEFT" both set alignLeft. Any other text, or
@@ -89,7 +90,7 @@ public class ObstacleProperties
         // A single indent value fills both distances.
         this.distanceFromLeft = this.distanceFromRight = parsed ? out_num : 0;
 
-        parsed = Single.TryParse(startAngle, out out_float);
+        parsed = Single.TryParse(startAngle, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out out_float);
         this.startAngle = parsed ? out_float : 0;
 
         parsed = Int32.TryParse(upsideDown, out out_num);
@@ -151,11 +152,11 @@ public class ObstacleProperties
         parsed = Int32.TryParse(xMovementRepeat, out out_num);
         this.xMovementRepeat = (parsed && out_num == 0) ? false : true;
 
-        parsed = Single.TryParse(laserOnTime, out out_float);
+        parsed = Single.TryParse(laserOnTime, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out out_float);
         // Laser times, orbit diameter and square count default to 1 rather than 0.
         this.laserOnTime = parsed ? out_float : 1;
 
-        parsed = Single.TryParse(laserOffTime, out out_float);
+        parsed = Single.TryParse(laserOffTime, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out out_float);
         this.laserOffTime = parsed ? out_float : 1;
 
         parsed = Int32.TryParse(laserStart, out out_num);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 /// <summary>
@@ -139,7 +140,7 @@ public class PosterLoader : PromotionProvider
 		}
 		else
 		{
-			_lastReset = DateTime.Parse(keyString);
+			DateTime.TryParse(keyString, CultureInfo.InvariantCulture, DateTimeStyles.None, out _lastReset);
 
 			if (_lastReset.CompareTo(DateTime.MinValue) == 0)
 			{
@@ -156,7 +157,7 @@ public class PosterLoader : PromotionProvider
 			_lastReset = now;
 		}
 
-		PlayerPrefs.SetString(_lastTimeKey, _lastReset.ToString());
+		PlayerPrefs.SetString(_lastTimeKey, _lastReset.ToString(CultureInfo.InvariantCulture));
 
 		#if (UNITY_ANDROID )
 		_formater = new SQLFormater(_promoAndroidTableName);

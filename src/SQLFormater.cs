@@ -118,7 +118,7 @@ public class SQLFormater : IFormater {
 
 		if (_columnHeaders == null || _columnHeaders.Count < 1) {
 			for (int i=0; i<_values.Count; i++) {
-				value += _values[i];
+				value += _values[i] == null ? "null" : _values[i];
 				if(i != _values.Count -1){
 					value += ", ";
 				}

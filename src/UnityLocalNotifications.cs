@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class UnityLocalNotifications {
 
@@ -28,9 +29,9 @@ public class UnityLocalNotifications {
 	public void Schedule(string strPathOfIcon = "", string strSound = "", string strTitle = "") {
 		
 		string timeSincePlayed = AdjustaballPrefs.getTimeSincePlayed();
-		AdjustaballPrefs.setTimeSincePlayed(DateTime.Now.ToString());
+		AdjustaballPrefs.setTimeSincePlayed(DateTime.Now.ToString(CultureInfo.InvariantCulture));
 		DateTime lastDate;
-		if (!DateTime.TryParse (timeSincePlayed, out lastDate)) {
+		if (!DateTime.TryParse (timeSincePlayed, CultureInfo.InvariantCulture, DateTimeStyles.None, out lastDate)) {
 			lastDate = DateTime.Now;
 		}
 		TimeSpan tsTimeSincePlayed = DateTime.Now - lastDate;

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not rebuilt here): the value types, the transform hierarchy, the
 // camera and the renderers and colliders with placeholder sizes, as far as the game's scripts use them.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -141,6 +142,7 @@ namespace UnityEngine
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
+        public static float Max(float a, float b) { return Math.Max(a, b); }
     }
 
     public static class Random
@@ -150,7 +152,7 @@ namespace UnityEngine
         public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
     }
 
-    public class Transform : Component
+    public class Transform : Component, IEnumerable
     {
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
@@ -207,6 +209,8 @@ namespace UnityEngine
         public void Translate(Vector3 translation) { position = position + rotation * translation; }
 
         public Transform FindChild(string name) { return children.Find(c => c.gameObject.name == name); }
+
+        public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
     }
 
     public class Camera : Behaviour

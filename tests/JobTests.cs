@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
@@ -76,6 +77,20 @@ public class JobTests
         float y = triangles[0].transform.position.y;
         Game.Run("hold 5");
         Assert.True(triangles[0].transform.position.y < y);
+
+        Game.Launch(true, () => AdjustaballPrefs.setLevelReached(96));
+        SQLFormater tilt = new SQLFormater("ReleaseManager");
+        tilt._columnHeaders = new List<string> { "startAngle" };
+        tilt._values = new List<string> { "\"30\"" };
+        tilt._whereClause = "objectName = \"Laser\"";
+        Assert.True(DAL.Update(tilt));
+        Game.Run("frames 420");
+        Game.Play();
+        ObstacleBehaviour laser = Game.Find("Laser (Clone)").GetComponent<ObstacleBehaviour>();
+        Camera camera = Camera.main;
+        float level = camera.orthographicSize * (camera.aspect * laser.yPosition / 50f + 1);
+        float tilted = camera.orthographicSize * camera.aspect * Mathf.Tan(30 * Mathf.Deg2Rad);
+        Assert.Equal(level + tilted, laser.transform.position.y, 1.0);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -43,6 +44,20 @@ public class RuleTests
         ObstacleProperties off = new ObstacleProperties("1", "Line", "1", "1", "middle", null, null, "2", "2", null, null, null, "3", "2");
         Assert.False(off.alignLeft || off.alignRight || off.upsideDown || off.rotation || off.xMovement);
         Assert.True(off.rotationRepeat);
+
+        CultureInfo device = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            ObstacleProperties german = new ObstacleProperties("3", "Laser", "12.5", "30", null, null, "7.5", null, null, null, null, null, null, null, null, null, null, null, "0.5");
+            Assert.Equal(12.5f, german.yPosition);
+            Assert.Equal(7.5f, german.startAngle);
+            Assert.Equal(0.5f, german.laserOnTime);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = device;
+        }
     }
 
     [Fact]
@@ -66,6 +81,8 @@ public class RuleTests
         Assert.Null(f.FormatAlterTableName(string.Empty));
         f._columnHeaders = null;
         Assert.Equal("INSERT INTO T VALUES (1)", f.FormatInsert());
+        f._values = new List<string> { "1", null, "2" };
+        Assert.Equal("INSERT INTO T VALUES (1, null, 2)", f.FormatInsert());
         Assert.Null(f.FormatCreateTable());
         f._values = null;
         Assert.Null(f.FormatInsert());
@@ -151,10 +168,11 @@ public class RuleTests
     {
         Game.ToMainMenu();
         Game.Play();
-        for (int level = 100; level > 94; level--) Game.PlayWell();
-        Assert.Equal(94, AdjustaballPrefs.getLevelReached());
+        for (int level = 100; level > 91; level--) Game.PlayWell();
+        Assert.Equal(91, AdjustaballPrefs.getLevelReached());
         Assert.Equal(2, Engine.Objects().Count(go => go.name == "Triangle1 (Clone)"));
         Assert.Equal(2, Engine.Objects().Count(go => go.name == "EndSegment (Clone)"));
+        Assert.Equal(2, Engine.Objects().Count(go => go.name.StartsWith("WallPart")));
     }
 
     [Fact]
@@ -197,7 +215,7 @@ public class RuleTests
     {
         Game.ToMainMenu(true, () => {
             PlayerPrefs.SetInt("Priority", 1);
-            PlayerPrefs.SetString("LastPosterReset", DateTime.UtcNow.AddHours(-73).ToString());
+            PlayerPrefs.SetString("LastPosterReset", DateTime.UtcNow.AddHours(-73).ToString(CultureInfo.InvariantCulture));
         });
         PosterLoader poster = GameObject.Find("AdsManager").GetComponent<PosterLoader>();
         Engine.installedApps.Add("com.vellafen.android.stickyballs");
@@ -211,7 +229,7 @@ public class RuleTests
         Engine.reachability = NetworkReachability.NotReachable;
         Assert.False(poster.hasInterstitial());
 
-        PlayerPrefs.SetString("LastPosterReset", DateTime.UtcNow.AddHours(-1).ToString());
+        PlayerPrefs.SetString("LastPosterReset", DateTime.UtcNow.AddHours(-1).ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.SetInt("Priority", 1);
         PosterLoader again = new GameObject("Posters").AddComponent<PosterLoader>();
         again._portraitPosterCanvas = poster._portraitPosterCanvas;
@@ -222,7 +240,7 @@ public class RuleTests
     [Fact]
     public void RemindersOfTheSameDelayTakeTurnsOnceThatDelayHasPassed()
     {
-        Game.ToMainMenu(true, () => AdjustaballPrefs.setTimeSincePlayed(DateTime.Now.AddMinutes(-61).ToString()));
+        Game.ToMainMenu(true, () => AdjustaballPrefs.setTimeSincePlayed(DateTime.Now.AddMinutes(-61).ToString(CultureInfo.InvariantCulture)));
         UnityLocalNotifications.GetInstance().Schedule();
         Assert.Equal(new[] { "Adjustaball: Can you beat level 100? in 3600 s", "Adjustaball: Come back and beat level 100 in 86400 s" },
             NotificationManager.Instance.scheduled);
