@@ -44,7 +44,7 @@ public class GameplayManager : EventerHandler {
 	private float eventTime;
 
 	private void Awake() {
-		Application.targetFrameRate = MODE_LEVEL_DISTANCE;
+		Application.targetFrameRate = 60;
 		GameObject.FindGameObjectWithTag ("MainMenuUI").GetComponent<Canvas> ().enabled = false;
 		initGameplayProperties ();
 		gameMode = Modes.getMode ();
