@@ -95,7 +95,7 @@ public class LevelsManager {
 		foreach (DataRow _row in _table.Rows)
 		{
 			object value;
-			string positionDistance = _row.TryGetValue ("objectName", out value) ? value == null ? null : value.ToString () : null;
+			string objectName = _row.TryGetValue ("objectName", out value) ? value == null ? null : value.ToString () : null;
 			string height = _row.TryGetValue ("height", out value) ? value == null ? null : value.ToString () : null;
 			string width = _row.TryGetValue ("width", out value) ? value == null ? null : value.ToString () : null;
 			string align = _row.TryGetValue ("align", out value) ? value == null ? null : value.ToString () : null;
@@ -119,7 +119,7 @@ public class LevelsManager {
 			string wall = _row.TryGetValue ("wall", out value) ? value == null ? null : value.ToString () : null;
 			string mirror = _row.TryGetValue ("mirror", out value) ? value == null ? null : value.ToString () : null;
 			
-			ObstacleProperties obstacle =  new ObstacleProperties(segmentId.ToString(), positionDistance, height, width, align, indent, startAngle, upsideDown, rotation, rotationSpeed, rotationFromAngle, rotationToAngle, rotationRepeat, xMovement, xMovementSpeed, xMovementFrom, xMovementTo, xMovementRepeat, laserOnTime, laserOffTime, laserStart, diameter, wall); 
+			ObstacleProperties obstacle =  new ObstacleProperties(segmentId.ToString(), objectName, height, width, align, indent, startAngle, upsideDown, rotation, rotationSpeed, rotationFromAngle, rotationToAngle, rotationRepeat, xMovement, xMovementSpeed, xMovementFrom, xMovementTo, xMovementRepeat, laserOnTime, laserOffTime, laserStart, diameter, wall); 
 
 			segmentObstacles.Add(obstacle);
 
@@ -132,7 +132,7 @@ public class LevelsManager {
 					align = "left";
 				}
 
-				segmentObstacles.Add(new ObstacleProperties(segmentId.ToString(), positionDistance, height, width, align, indent, startAngle, upsideDown, rotation, rotationSpeed, rotationFromAngle, rotationToAngle, rotationRepeat, xMovement, xMovementSpeed, xMovementFrom, xMovementTo, xMovementRepeat, laserOnTime, laserOffTime, laserStart, diameter, wall));
+				segmentObstacles.Add(new ObstacleProperties(segmentId.ToString(), objectName, height, width, align, indent, startAngle, upsideDown, rotation, rotationSpeed, rotationFromAngle, rotationToAngle, rotationRepeat, xMovement, xMovementSpeed, xMovementFrom, xMovementTo, xMovementRepeat, laserOnTime, laserOffTime, laserStart, diameter, wall));
 			}
 
 		}
