@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System.Collections.Generic;
 using System.Globalization;
 
 public class BallScript : EventerHandler {
@@ -36,7 +35,6 @@ public class BallScript : EventerHandler {
     private AdsManager adsManager;
     public GameObject SkipLevelButton;
     private SoundsManagerScript soundManagerScript;
-    static Dictionary<string, int> ada;
 
     // Use this for initialization
     void Start () {
