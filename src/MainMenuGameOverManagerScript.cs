@@ -39,7 +39,7 @@ public class MainMenuGameOverManagerScript : MonoBehaviour {
 		// later loads find it and create no duplicate.
 		GameObject mainMenuUiOut = GameObject.Find(mainMenuUi.name);
 		if(mainMenuUiOut == null){
-			GameObject go = (GameObject)Instantiate(mainMenuUi);
+			GameObject go = Instantiate(mainMenuUi);
 			go.name = mainMenuUi.name;
 			DontDestroyOnLoad(go);
 		}

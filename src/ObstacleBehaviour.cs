@@ -273,10 +273,10 @@ public class ObstacleBehaviour : MonoBehaviour {
         startRotationDirection = rotationDirection;
 
         Vector3 pos = laserEnd1.position;
-        pos.x = -((float) worldScreenWidth) / 2f;
+        pos.x = -worldScreenWidth / 2f;
         laserEnd1.position = pos; 
         pos = laserEnd2.position;
-        pos.x = ((float) worldScreenWidth) / 2f;
+        pos.x = worldScreenWidth / 2f;
         laserEnd2.position = pos; 
         if (hasRotation) {
             startAngle = rotationFromAngle;
@@ -413,7 +413,7 @@ public class ObstacleBehaviour : MonoBehaviour {
                 Vector3 pos1 = transform.position;
                 pos1.x += obstacleWidth * transform.localScale.x;
                 pos1 = Camera.main.WorldToViewportPoint(pos1);
-                pos1.x -= (float) xMovementFrom / 100f;
+                pos1.x -= xMovementFrom / 100f;
                 pos1 = Camera.main.ViewportToWorldPoint(pos1);
                 transform.position = pos1;
             }
@@ -425,7 +425,7 @@ public class ObstacleBehaviour : MonoBehaviour {
                 Vector3 pos1 = transform.position;
                 pos1.x -= obstacleWidth * transform.localScale.x;
                 pos1 = Camera.main.WorldToViewportPoint(pos1);
-                pos1.x += (float) xMovementFrom / 100f;
+                pos1.x += xMovementFrom / 100f;
                 pos1 = Camera.main.ViewportToWorldPoint(pos1);
                 transform.position = pos1;
             }

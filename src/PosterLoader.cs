@@ -351,7 +351,7 @@ public class PosterLoader : PromotionProvider
 			return;
 		}
 
-		Sprite spr = Resources.Load<Sprite>(path as string);
+		Sprite spr = Resources.Load<Sprite>(path);
 		if (spr == null)
 		{
 			Debug.LogError("Unable to load sprite");

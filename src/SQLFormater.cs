@@ -109,7 +109,7 @@ public class SQLFormater : IFormater {
 		string headers = string.Empty;
 		string value = " VALUES (";
 
-		string command = string.Format ("INSERT INTO {0}", _tableName);;
+		string command = string.Format ("INSERT INTO {0}", _tableName);
 
 		if (_values == null || _values.Count < 1) {
 			Debug.LogError ("No values set");
