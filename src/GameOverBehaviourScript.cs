@@ -34,12 +34,12 @@ public class GameOverBehaviourScript : StateMachineBehaviour {
 		GameObject modeTextGameOver = mainMenuUI.transform.FindChild ("ModeTextGameOver").gameObject;
 
 		//if bug and mode is -1 - placing back to 1 (clasic)
-		if (Modes.getMode () == -1) {
+		if (Modes.getMode () == Modes.MODE_ITS_FINALLY_OVER) {
 			Modes.ModeUp ();
 		}
 
 		//if mode is hell or arcade
-		if (Modes.getMode () != 1) {
+		if (Modes.getMode () != Modes.MODE_REGULAR) {
 
 			//change text according to mode name, disable level number and enable mode
 			modeTextGameOver.GetComponent<Text> ().text = Modes.name ();

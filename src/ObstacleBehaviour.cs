@@ -654,7 +654,7 @@ public class ObstacleBehaviour : MonoBehaviour {
             fromAngle = toAngle;
             toAngle = temp;
         }
-        float cutOffFinal = (direction == 1) ? toAngle : fromAngle;
+        float cutOffFinal = (direction == ROTATION_CLOCKWISE) ? toAngle : fromAngle;
         if (upsideDown) {
             cutOffFinal = 180f - cutOffFinal;
             cutOffFinal = cutOffFinal % 360;
