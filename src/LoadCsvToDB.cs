@@ -94,14 +94,14 @@ public class LoadCsvToDB : MonoBehaviour
 		
 		string tableName = string.Format("{0}_{1}", tableData._tableName, now.Millisecond);
 		
-		SQLFormater newTableDate = new SQLFormater(tableName);
+		SQLFormater newTableData = new SQLFormater(tableName);
 		
-		newTableDate._columnHeaders = tableData._columnHeaders;
+		newTableData._columnHeaders = tableData._columnHeaders;
 
-		if (DAL.CreateTable(newTableDate))
+		if (DAL.CreateTable(newTableData))
 		{
 			Debug.Log(string.Format("Created {0} successfully", tableData._tableName));
-			return newTableDate;
+			return newTableData;
 		}
 		
 		Debug.LogError("Unable to create table");

@@ -55,8 +55,8 @@ public class MainMenuUIScript : MonoBehaviour {
 		// even 50% chance of the alternate icon.
 		int randomNumber = UnityEngine.Random.Range(1,101);
 		if (randomNumber > 50) {
-			GameObject obstacle = GameObject.FindGameObjectWithTag("StickyBallsButton");
-			obstacle.GetComponent<Image>().sprite = sodaDropsIcon;
+			GameObject stickyBallsButton = GameObject.FindGameObjectWithTag("StickyBallsButton");
+			stickyBallsButton.GetComponent<Image>().sprite = sodaDropsIcon;
 		}
 		
 	}
